@@ -1,0 +1,6 @@
+namespace Moonlit.EntityFrameworkCore.CapMessaging;
+
+public class CapMessage
+{
+    public long Id { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Moonlit.EntityFrameworkCore.CapMessaging;
+
+public class CapMessageHistory
+{
+    public long Id { get; set; }
+}

@@ -1,0 +1,5 @@
+namespace Moonlit.EntityFrameworkCore;
+
+public class EFUnitOfWorkOptions
+{
+}

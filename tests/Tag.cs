@@ -1,0 +1,6 @@
+namespace Moonlit.EntityFrameworkCore.Tests;
+
+public class Tag
+{
+    public int Id { get; set; }
+}
